@@ -23,9 +23,9 @@ namespace BelneLia.AFR.Modules.Navigation
 
         #region Constructor
 
-        public AFRTreeNodePresenter(bool isLeafNode)
+        public AFRTreeNodePresenter(bool isEndNode = true)
         {
-            IsLeafNode = isLeafNode;
+            IsLeafNode = isEndNode;
             // Leaf nodes carry no image; only branch nodes toggle between closed and open folder
             // icons.
             Image = IsLeafNode ? null : CommonImages.Instance.FolderClosedCyan_16;

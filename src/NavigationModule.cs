@@ -6,7 +6,7 @@ using BelneLia.AFR.Modules.Navigation.Screens;
 using BelneLia.AFR.Modules.Navigation.Views;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 #endregion
 
 namespace BelneLia.AFR.Modules.Navigation

@@ -12,7 +12,7 @@ using BelneLia.AFR.Interfaces;
 using BelneLia.AFR.Resources.Localization;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 
@@ -45,7 +45,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             Header = BelneLia.AFR.Resources.Localization.Navigation.tab_FlowDiagram;
             Content = new AFRFlowDiagram();
             AddFlowHelper.FlowDiagram = (AFRFlowDiagram)Content;
-            FlowDiagramHelper.AddFlow = ((AFRFlowDiagram)Content).MainFlowDiagram;
+            FlowDiagramHelper.AddFlow = ((AFRFlowDiagram)Content).MainFlowDiagam;
             CurrentWidth = FlowDiagramHelper.AddFlow.ActualWidth;
             CurrentHeight = FlowDiagramHelper.AddFlow.ActualHeight;
 
@@ -69,7 +69,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             // drawing in step.
             if(doc != null)
             {
-                ((AFRFlowDiagram)(Content)).MainFlowDiagram.SetBinding(Lassalle.WPF.Flow.AddFlow.GridDrawProperty, new Binding { Path = new PropertyPath("ShowGridLines"), Mode = BindingMode.TwoWay, Source = doc });
+                ((AFRFlowDiagram)(Content)).MainFlowDiagam.SetBinding(Lassalle.WPF.Flow.AddFlow.GridDrawProperty, new Binding { Path = new PropertyPath("ShowGridLines"), Mode = BindingMode.TwoWay, Source = doc });
             }
             AddFlowHelper.InitializeAddFlowVMs(AddFlowHelper.AddFlowVMType.Flowsheet);
 
@@ -185,12 +185,12 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
                 AFRWindowType? typ = null;
                 if (fsubject.TankID != null)
                 {
-                    typ = AFRWindowType.TankConfiguration;
+                    typ = AFRWindowType.TankRun;
                     value = fsubject.TankID;
                 }
                 else if (fsubject.PipeID != null)
                 {
-                    typ = AFRWindowType.PipeConfiguration;
+                    typ = AFRWindowType.PipeRun;
                     value = fsubject.PipeID;
                 }
 

@@ -4,7 +4,7 @@ using System.Windows;
 using BelneLia.AFR.Infrastructure;
 using BelneLia.AFR.Infrastructure.Controls;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 

@@ -11,7 +11,7 @@ using BelneLia.AFR.Infrastructure.ViewModels;
 using BelneLia.AFR.Resources.Localization;
 using BelneLia.Visualisation.CommonImages;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 

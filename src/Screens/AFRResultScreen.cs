@@ -2,7 +2,7 @@ using BelneLia.AFR.Infrastructure;
 using BelneLia.AFR.Infrastructure.Controls.Results;
 using BelneLia.AFR.Infrastructure.Helpers;
 using BelneLia.AFR.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -47,7 +47,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
 
             this.ZoomEnabled = false;
             this.UnityContainer = container;
-            this.Header = afrResultScreenSubject.Header ?? Resources.Localization.Navigation.lbl_Results;
+            this.Header = afrResultScreenSubject.Header ?? BelneLia.AFR.Resources.Localization.Navigation.lbl_Results;
             IAFRDocument doc = container.Resolve<IAFRDocument>();
             // While a simulation runs or results are being written, no result view is built and
             // the overlay is shown instead of partial data.

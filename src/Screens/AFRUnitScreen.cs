@@ -7,7 +7,7 @@ using BelneLia.AFR.Resources;
 using System.Windows.Data;
 
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Titan.Dal.Models;
 using BelneLia.Visualisation.CommonShell;
 using System.Windows.Controls;
@@ -280,7 +280,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
                                 ScreenSubject = new AFRWindowScreenSubject()
                                 {
                                     datObjID = unitScreenSubject.UnitID,
-                                    WindowType = AFRWindowType.AFRUnitWindow
+                                    WindowType = AFRWindowType.UnitRun
                                 }
                             });
                     }));
@@ -294,17 +294,17 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             if (unitScreenSubject.EventID != null)
             {
                 windowID = unitScreenSubject.EventID;
-                windowType = AFRWindowType.AFREventWindow;
+                windowType = AFRWindowType.ComponentRun;
             }
             else if (unitScreenSubject.RateMultiplierID != null)
             {
                 windowID = unitScreenSubject.RateMultiplierID;
-                windowType = AFRWindowType.AFRRateMultiplierWindow;
+                windowType = AFRWindowType.RateMultipler;
             }
             else if (unitScreenSubject.LinkID != null)
             {
                 windowID = unitScreenSubject.LinkID;
-                windowType = AFRWindowType.AFRPipeWindow;
+                windowType = AFRWindowType.LinkRun;
             }
 
 

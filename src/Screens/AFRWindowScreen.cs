@@ -10,7 +10,7 @@ using BelneLia.Visualisation.CommonShell;
 using Titan.Dal.Models;
 using Infragistics.Windows.Controls;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Localization = BelneLia.AFR.Resources.Localization;
 
 

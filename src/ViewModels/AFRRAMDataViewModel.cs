@@ -3,7 +3,7 @@ using BelneLia.AFR.Infrastructure;
 using BelneLia.AFR.Infrastructure.Events;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Localization = BelneLia.AFR.Resources.Localization;
 
 namespace BelneLia.AFR.Modules.Navigation.ViewModels
@@ -103,7 +103,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                     ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                     ScreenSubject = new AFRRAMDataScreenSubject
                         {
-                            GridType = RAMDataGridType.UnitGrid,
+                            GridType = RAMDataGridType.Units,
                             Header = Localization.Navigation.lbl_Units
                         }
                 };
@@ -115,7 +115,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.TankGrid,
+                    GridType = RAMDataGridType.Tanks,
                     Header = Localization.Navigation.lbl_Tanks
                 }
             };
@@ -129,7 +129,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.PipeGrid,
+                    GridType = RAMDataGridType.Pipes,
                     Header = Localization.Navigation.lbl_Pipes
                 }
             };
@@ -141,7 +141,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.EventGrid,
+                    GridType = RAMDataGridType.Events,
                     Header = Localization.Navigation.lbl_Events
                 }
             };
@@ -153,7 +153,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.FlowProfileGrid,
+                    GridType = RAMDataGridType.FlowProfiles,
                     Header = Localization.Navigation.lbl_FlowProfiles
                 }
             });
@@ -165,7 +165,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.SpareGrid,
+                    GridType = RAMDataGridType.Spares,
                     Header = Localization.Navigation.lbl_Spares
                 }
             });
@@ -176,7 +176,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.ScheduleGrid,
+                    GridType = RAMDataGridType.Schedulings,
                     Header = Localization.Navigation.lbl_Schedule
                 }
             });
@@ -195,7 +195,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 ScreenFactoryKey = AFRScreenFactoryKeys.AFRRAMDataScreenFactory,
                 ScreenSubject = new AFRRAMDataScreenSubject
                 {
-                    GridType = RAMDataGridType.EventCategoryGrid,
+                    GridType = RAMDataGridType.EventTypes,
                     Header = Localization.Navigation.lbl_EventTypes
                 }
             });

@@ -8,7 +8,7 @@ using BelneLia.AFR.Infrastructure.Helpers;
 using BelneLia.AFR.Interfaces;
 using BelneLia.AFR.Modules.Navigation.Screens;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Titan.Dal.Models;
 
 using BelneLia.Visualisation.CommonShell;
@@ -489,7 +489,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             AFRTreeNodePresenter culpability = new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Culpability, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRCulpabilityResult ,Header = Resources.Localization.Navigation.lbl_Culpability}
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.Culpability ,Header = Resources.Localization.Navigation.lbl_Culpability}
             };
             AFRTreeNodePresenter unit1 = new AFRTreeNodePresenter(isEndNode: false)
             {
@@ -498,17 +498,17 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             unit1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Capacity, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRCapacityResult, Header = Resources.Localization.Navigation.lbl_Capacity }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.UnitCapacity, Header = Resources.Localization.Navigation.lbl_Capacity }
             });
             unit1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_CapacityOverTime, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRCapacityOverTimeResult ,Header = Resources.Localization.Navigation.lbl_CapacityOverTime }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.CapacityOverTime ,Header = Resources.Localization.Navigation.lbl_CapacityOverTime }
             });
             unit1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Convergence, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRConvergenceResult, Header = Resources.Localization.Navigation.lbl_Convergence }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.UnitConvergence, Header = Resources.Localization.Navigation.lbl_Convergence }
             });
             AFRTreeNodePresenter pipe1 = new AFRTreeNodePresenter(isEndNode: false)
             {
@@ -517,12 +517,12 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             pipe1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Production, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRPipeProductionResult,Header = Resources.Localization.Navigation.lbl_Production }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.PipeProduction,Header = Resources.Localization.Navigation.lbl_Production }
             });
             pipe1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Flows, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRPipeFlowResult ,Header = Resources.Localization.Navigation.lbl_Flows }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.PipeFlows ,Header = Resources.Localization.Navigation.lbl_Flows }
             });
             AFRTreeNodePresenter tank1 = new AFRTreeNodePresenter(isEndNode: false)
             {
@@ -531,12 +531,12 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             tank1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Levels, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRTankLevelResult,Header = Resources.Localization.Navigation.lbl_Levels }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.TankLevels,Header = Resources.Localization.Navigation.lbl_Levels }
             });
             tank1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Events, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRTankEventResult,Header = Resources.Localization.Navigation.lbl_Events }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.TankEvents,Header = Resources.Localization.Navigation.lbl_Events }
             });
             AFRTreeNodePresenter spare = new AFRTreeNodePresenter(isEndNode: false)
             {
@@ -545,7 +545,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             spare.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Coverage, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
-                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.AFRSpareCoverage,Header = Resources.Localization.Navigation.lbl_Coverage }
+                ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.SpareCoverage,Header = Resources.Localization.Navigation.lbl_Coverage }
             });
             equipment.Children.Add(unitsList);
             equipment.Children.Add(tanksList);

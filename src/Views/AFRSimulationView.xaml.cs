@@ -1,7 +1,7 @@
 using BelneLia.AFR.Modules.Navigation.ViewModels;
 using BelneLia.Visualisation.CommonImages;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.AFR.Modules.Navigation.Views
 {
