@@ -167,16 +167,28 @@ namespace BelneLia.AFR.Modules.Navigation.Tests
             data.datUnits.Single(u => u.UnitID == 2).UnitName = "Main pump";
             data.datUnits.Single(u => u.UnitID == 2).datRRs.Single(r => r.RRID == 21).RRName = "Hot summer";
             data.datUnits.Single(u => u.UnitID == 1).datRRs.Single(r => r.RRID == 21).RRName = "Boiler winter";
+            data.datTanks.Single(t => t.TankID == 5).TankName = "Day tank";
+            data.datPipes.Single(p => p.PipeID == 8).Pipename = "Line C";
+            data.datComponents.Single(c => c.ComponentID == 12).Tag = "C-Gland";
+            data.datUnits.Single(u => u.UnitID == 2).datLinksInUnits.Single(l => l.LinkID == 32).LinkName = "Discharge";
             var refresh = _events.GetEvent<RefreshTreeEvent>();
 
             refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Update, ID = 2, Type = AFRWindowType.Unit });
             refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Update, ID = 21, UnitID = 2, Type = AFRWindowType.Rate });
+            refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Update, ID = 5, Type = AFRWindowType.Tank });
+            refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Update, ID = 8, Type = AFRWindowType.Pipe });
+            refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Update, ID = 12, UnitID = 2, Type = AFRWindowType.Component });
+            refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Update, ID = 32, UnitID = 2, Type = AFRWindowType.Link });
 
             var units = Child(viewModel.Children[0], "Units");
             Assert.Equal(new[] { "Boiler", "Main pump" }, Texts(units.Children));
             Assert.Equal(new[] { "Events", "Rate Multipliers", "Links" }, Texts(units.Children[1].Children));
             Assert.Equal(new[] { "Hot summer", "Winter" }, Texts(Child(units.Children[1], "Rate Multipliers").Children));
             Assert.Equal(new[] { "Boiler rate" }, Texts(Child(units.Children[0], "Rate Multipliers").Children));
+            Assert.Equal(new[] { "C-Motor", "C-Gland" }, Texts(Child(units.Children[1], "Events").Children));
+            Assert.Equal(new[] { "Inlet", "Discharge" }, Texts(Child(units.Children[1], "Links").Children));
+            Assert.Equal(new[] { "Day tank" }, Texts(Child(viewModel.Children[0], "Tanks").Children));
+            Assert.Equal(new[] { "Line A", "Line C" }, Texts(Child(viewModel.Children[0], "Pipes").Children));
         }
 
         [Fact]
@@ -197,6 +209,11 @@ namespace BelneLia.AFR.Modules.Navigation.Tests
             refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Add, ID = 31, UnitID = 1, Type = AFRWindowType.Link });
 
             Assert.DoesNotContain(nodes, n => n.IsSelected || n.IsExpanded);
+
+            refresh.Publish(new RefreshTreeEventArgs { Action = RefreshTreeAction.Add, ID = 2, Type = AFRWindowType.Unit });
+
+            Assert.Equal(new[] { "Pump" }, Texts(nodes.Where(n => n.IsSelected)));
+            Assert.Equal(new[] { "Elements", "Units", "Pump" }, Texts(nodes.Where(n => n.IsExpanded)));
         }
 
         [Fact]
