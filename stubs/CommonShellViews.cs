@@ -193,14 +193,14 @@ namespace BelneLia.Visualisation.CommonShell
                 var existing = _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
                 if (existing != null)
                 {
-                    var existingTab = _documents.Items.OfType<TabItem>().FirstOrDefault(t => t.Content == existing);
-                    if (existingTab != null)
+                    var existingWindow = ToolWindow.GetToolWindow(existing);
+                    if (existingWindow != null)
                     {
-                        _documents.SelectedItem = existingTab;
+                        existingWindow.Activate();
                     }
-                    else if (ToolWindow.GetToolWindow(existing) != null)
+                    else
                     {
-                        ToolWindow.GetToolWindow(existing).Activate();
+                        _documents.SelectedItem = _documents.Items.OfType<TabItem>().FirstOrDefault(t => t.Content == existing);
                     }
                     return;
                 }
