@@ -34,6 +34,13 @@ namespace BelneLia.Visualisation.CommonShell
 
     public class ScreenSubject
     {
+        /// <summary>
+        /// A shallow copy: the shell hands each screen its own copy of the requested subject.
+        /// </summary>
+        internal ScreenSubject Copy()
+        {
+            return (ScreenSubject)MemberwiseClone();
+        }
     }
 
     public class ScreenState

@@ -60,9 +60,14 @@ namespace BelneLia.Visualisation.CommonShell
             ScreenSubject = screenSubject;
         }
 
+        /// <summary>
+        /// True for a subject of the same type with equal values in each public property; a screen
+        /// without a subject never matches.
+        /// </summary>
         public virtual bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
         {
-            return false;
+            return ScreenSubject != null && screenSubject != null && screenSubject.GetType() == ScreenSubject.GetType()
+                && ScreenSubject.GetType().GetProperties().All(p => Equals(p.GetValue(ScreenSubject), p.GetValue(screenSubject)));
         }
 
         public virtual bool CanReplaceScreen()
@@ -207,7 +212,7 @@ namespace BelneLia.Visualisation.CommonShell
             }
 
             var screen = _container.Resolve<ScreenContentControl>(args.ScreenFactoryKey);
-            screen.InitializeScreen(_container, args.ScreenSubject, new ScreenState());
+            screen.InitializeScreen(_container, args.ScreenSubject == null ? null : args.ScreenSubject.Copy(), new ScreenState());
             _screens.Add(screen);
             if (screen.AllowDocking)
             {
