@@ -28,8 +28,8 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         #region Methods
 
         /// <summary>
-        /// A subject of another type leaves the screen empty and uninitialized. Any exception is
-        /// swallowed, so a failure here leaves a partly set up screen.
+        /// A subject of another type leaves the screen empty and uninitialized. A failure here is
+        /// shown to the user and closes the screen.
         /// </summary>
         public override void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
         {
@@ -122,8 +122,17 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
                 Closing += AFRRAMDataScreen_Closing;
                 base.InitializeScreen(container, screenSubject, screenState);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // The user is told of the failure, and the partly set up screen closes itself once
+                // initialization has returned.
+                MessageBox.Show(ex.Message, AFRVersionInfo.ProductName, MessageBoxButton.OK, MessageBoxImage.Error);
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    var win = container.Resolve<IShellApplication>().ActiveWindow;
+                    if (win != null)
+                        win.CloseScreen(this);
+                }));
             }
         }
 

@@ -238,10 +238,6 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         /// </returns>
         public override bool SatisfiesScreenRequirements(string screenFactoryKey, Visualisation.CommonShell.ScreenSubject screenSubject)
         {
-            // Reusing an existing unit screen still opens the requested detail windows, as a side
-            // effect of this match check.
-            this.ShowScreen(screenSubject as AFRUnitScreenSubject);
-
             AFRUnitScreenSubject currentScreenSubject = this.ScreenSubject as AFRUnitScreenSubject;
             AFRUnitScreenSubject otherScreenSubject = screenSubject as AFRUnitScreenSubject;
             if (currentScreenSubject == null || otherScreenSubject == null)
@@ -250,7 +246,11 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             }
 
             // Screens with no unit ID never match, even against each other.
-            return currentScreenSubject.UnitID != null && otherScreenSubject.UnitID != null && currentScreenSubject.UnitID.Value == otherScreenSubject.UnitID.Value;
+            var satisfies = currentScreenSubject.UnitID != null && otherScreenSubject.UnitID != null && currentScreenSubject.UnitID.Value == otherScreenSubject.UnitID.Value;
+            // Only the matching screen, which is reused, opens the requested detail windows.
+            if (satisfies)
+                this.ShowScreen(otherScreenSubject);
+            return satisfies;
         }
 
         /// <summary>

@@ -167,9 +167,8 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
 
                     break;
                 case AFRWindowType.LinkRun:
-                    // unit.UnitID is read directly, so a link window needs datUnitID to name a
-                    // unit that still exists.
-                    var link = DatabaseHelper.GetLinkByLinkID(unit.UnitID, windowSubject.datObjID.Value);
+                    // A link whose unit is missing or deleted counts as missing too.
+                    var link = unit == null ? null : DatabaseHelper.GetLinkByLinkID(unit.UnitID, windowSubject.datObjID.Value);
                     if (link == null)
                         tryToLoadObjectFailed = true;
                     else

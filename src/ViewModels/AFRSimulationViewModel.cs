@@ -90,11 +90,13 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
 
         private void RefreshTree(RefreshTreeEventArgs e)
         {
-            // Initial discards the whole tree and rebuilds it from the current case. Other actions
-            // need both ID and Type; if either is null, the event is ignored.
+            // Initial discards the whole tree and its filter options and rebuilds them from the
+            // current case. Other actions need both ID and Type; if either is null, the event is
+            // ignored.
             if (e.Action == RefreshTreeAction.Initial)
             {
                 Children.Clear();
+                this.FilterOptions.Clear();
                 BuildTree();                
             }
             else if(e.ID!=null && e.Type!= null)
@@ -558,15 +560,14 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             // The roots are attached last, so the bound tree sees one finished subtree per root.
             Children.Add(equipment);
             Children.Add(results);
-            // Filter options are refilled on every Initial rebuild, after FileClosed has emptied
-            // them.
+            // Filter options are refilled on every Initial rebuild, which has emptied them.
             UpdateFilterOptions();
         }
         private void UpdateFilterOptions()
         {
 
-            // FileClosed also removes "All", so it is put back at index 0 to stay the first
-            // choice.
+            // FileClosed and the rebuild also remove "All", so it is put back at index 0 to stay
+            // the first choice.
             if (!this.FilterOptions.Contains(this._filterOptionsAll))
                 this.FilterOptions.Insert(0, this._filterOptionsAll);
 
