@@ -26,8 +26,6 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             IsFilterVisible = false;
 	        this._eventAggregator = eventAggregator;
 
-            // This is the same assignment as the one a few lines above.
-            _container = container;
             _filterOptionsAll = Localization.Navigation.lbl_All;
             // "All" is the only filter option and it starts out selected.
             FilterOptions.Add(_filterOptionsAll);
@@ -41,13 +39,12 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
 		/// </summary>
 		private void SubscribeEvents()
 		{
-			var eventAggregator = _eventAggregator;
-			if (eventAggregator == null)
+			if (_eventAggregator == null)
 				return;
 			// The tree is rebuilt when a file is opened and cleared when it is closed, so nodes
 			// exist only while a file is open.
-			eventAggregator.GetEvent<FileOpenedEvent>().Subscribe(FileOpened);
-			eventAggregator.GetEvent<FileClosedEvent>().Subscribe(FileClosed);
+			_eventAggregator.GetEvent<FileOpenedEvent>().Subscribe(FileOpened);
+			_eventAggregator.GetEvent<FileClosedEvent>().Subscribe(FileClosed);
 		}
 
         /// <summary>

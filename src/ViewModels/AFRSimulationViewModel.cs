@@ -36,7 +36,6 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             // has a value.
             this.IsFilterVisible = false;
             _eventAggregator = eventAggregator;
-            _container = container;
 
 
             // Populate filter options as per Release3 screenshot.
@@ -385,7 +384,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 };
                 // Only component tags whose text starts with "C" become event nodes. Tags are
                 // sorted by ComponentID, so the lowest ID is seen first.
-                var components = unit.datXMLComponentTags.Where(x => x.UnitID == unit.UnitID && x.Tag.StartsWith("C")).OrderBy(x => x.ComponentID).OrderBy(x => x.ComponentID);
+                var components = unit.datXMLComponentTags.Where(x => x.UnitID == unit.UnitID && x.Tag.StartsWith("C")).OrderBy(x => x.ComponentID);
                 foreach (var value in components)
                 {
                     // Tags without a ComponentID are skipped, as are components the database no
@@ -410,7 +409,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                     Text = Resources.Localization.Navigation.lbl_RateMultipliers, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
                     ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID }
                 };
-                var rates = unit.datRRs.Where(x => x.UnitID == unit.UnitID).OrderBy(x => x.RRID).OrderBy(x => x.RRID);
+                var rates = unit.datRRs.Where(x => x.UnitID == unit.UnitID).OrderBy(x => x.RRID);
                 foreach (var value in rates)
                 {
                     // The rate is looked up again through its unit. The name shown comes from this
@@ -429,12 +428,12 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                     }
                 }
                 unitNode.Children.Add(rateMultipliersNode);
-                AFRTreeNodePresenter linwNode = new AFRTreeNodePresenter(isEndNode: false)
+                AFRTreeNodePresenter linksNode = new AFRTreeNodePresenter(isEndNode: false)
                 {
                     Text = Resources.Localization.Navigation.lbl_Links, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
                     ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID }
                 };
-                var links = unit.datLinksInUnits.Where(x => x.UnitID == unit.UnitID).OrderBy(x => x.LinkID).OrderBy(x => x.LinkID);
+                var links = unit.datLinksInUnits.Where(x => x.UnitID == unit.UnitID).OrderBy(x => x.LinkID);
                 foreach (var value in links)
                 {
                     // A link that the helper does not return for this unit is left out of the
@@ -443,15 +442,15 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                     if (link != null)
                     {
                         // Links are de-duplicated by LinkName, keeping the lowest LinkID.
-                        if(!linwNode.Children.Cast<AFRTreeNodePresenter>().Any(x => x.Text == link.LinkName))
-                        linwNode.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+                        if(!linksNode.Children.Cast<AFRTreeNodePresenter>().Any(x => x.Text == link.LinkName))
+                        linksNode.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
                         {
                             Text = link.LinkName, EventAggregator = _eventAggregator,ScreenFactoryKey = AFRScreenFactoryKeys.AFRUnitScreenFactory,
                             ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID, LinkID = (long)value.LinkID }
                         });
                     }
                 }
-                unitNode.Children.Add(linwNode);
+                unitNode.Children.Add(linksNode);
                 // The unit node is added only after its three group nodes are filled. All three
                 // are always present, even when empty.
                 unitsList.Children.Add(unitNode);               
@@ -493,58 +492,58 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 Text = Resources.Localization.Navigation.lbl_Culpability, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.Culpability ,Header = Resources.Localization.Navigation.lbl_Culpability}
             };
-            AFRTreeNodePresenter unit1 = new AFRTreeNodePresenter(isEndNode: false)
+            AFRTreeNodePresenter unitResults = new AFRTreeNodePresenter(isEndNode: false)
             {
                 Text = Resources.Localization.Navigation.lbl_Unit
             };
-            unit1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            unitResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Capacity, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.UnitCapacity, Header = Resources.Localization.Navigation.lbl_Capacity }
             });
-            unit1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            unitResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_CapacityOverTime, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.CapacityOverTime ,Header = Resources.Localization.Navigation.lbl_CapacityOverTime }
             });
-            unit1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            unitResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Convergence, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.UnitConvergence, Header = Resources.Localization.Navigation.lbl_Convergence }
             });
-            AFRTreeNodePresenter pipe1 = new AFRTreeNodePresenter(isEndNode: false)
+            AFRTreeNodePresenter pipeResults = new AFRTreeNodePresenter(isEndNode: false)
             {
                 Text = Resources.Localization.Navigation.lbl_Pipe
             };
-            pipe1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            pipeResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Production, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.PipeProduction,Header = Resources.Localization.Navigation.lbl_Production }
             });
-            pipe1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            pipeResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Flows, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.PipeFlows ,Header = Resources.Localization.Navigation.lbl_Flows }
             });
-            AFRTreeNodePresenter tank1 = new AFRTreeNodePresenter(isEndNode: false)
+            AFRTreeNodePresenter tankResults = new AFRTreeNodePresenter(isEndNode: false)
             {
                 Text = Resources.Localization.Navigation.lbl_Tank
             };
-            tank1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            tankResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Levels, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.TankLevels,Header = Resources.Localization.Navigation.lbl_Levels }
             });
-            tank1.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            tankResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Events, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.TankEvents,Header = Resources.Localization.Navigation.lbl_Events }
             });
-            AFRTreeNodePresenter spare = new AFRTreeNodePresenter(isEndNode: false)
+            AFRTreeNodePresenter spareResults = new AFRTreeNodePresenter(isEndNode: false)
             {
                 Text = Resources.Localization.Navigation.lbl_Spare
             };
-            spare.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
+            spareResults.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
             {
                 Text = Resources.Localization.Navigation.lbl_Coverage, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRResultScreenFactory,
                 ScreenSubject = new AFRResultScreenSubject { ResultType = BelneLia.AFR.Infrastructure.ResultsType.SpareCoverage,Header = Resources.Localization.Navigation.lbl_Coverage }
@@ -553,10 +552,10 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
             equipment.Children.Add(tanksList);
             equipment.Children.Add(pipesList);
             results.Children.Add(culpability);
-            results.Children.Add(unit1);
-            results.Children.Add(pipe1);
-            results.Children.Add(tank1);
-            results.Children.Add(spare);
+            results.Children.Add(unitResults);
+            results.Children.Add(pipeResults);
+            results.Children.Add(tankResults);
+            results.Children.Add(spareResults);
             // The roots are attached last, so the bound tree sees one finished subtree per root.
             Children.Add(equipment);
             Children.Add(results);
