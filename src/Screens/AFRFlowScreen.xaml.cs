@@ -178,23 +178,23 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         /// </summary>
         private void ShowScreen(ScreenSubject screenSubject)
         {
-            var fsubject = screenSubject as AFRFlowScreenSubject;
-            if(fsubject != null)
+            var flowSubject = screenSubject as AFRFlowScreenSubject;
+            if(flowSubject != null)
             {
-                long? value = null;
-                AFRWindowType? typ = null;
-                if (fsubject.TankID != null)
+                long? windowID = null;
+                AFRWindowType? windowType = null;
+                if (flowSubject.TankID != null)
                 {
-                    typ = AFRWindowType.TankRun;
-                    value = fsubject.TankID;
+                    windowType = AFRWindowType.TankRun;
+                    windowID = flowSubject.TankID;
                 }
-                else if (fsubject.PipeID != null)
+                else if (flowSubject.PipeID != null)
                 {
-                    typ = AFRWindowType.PipeRun;
-                    value = fsubject.PipeID;
+                    windowType = AFRWindowType.PipeRun;
+                    windowID = flowSubject.PipeID;
                 }
 
-                if (value != null)
+                if (windowID != null)
                 {
                     if (!AddFlowHelper.NotInReviewMode)
                     {
@@ -210,7 +210,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
                             ReuseExisting = ShowScreenReuseOptions.ActivateExistingScreen,
                             InitialLocation = ScreenLocation.Docked,
                             ScreenFactoryKey = AFRScreenFactoryKeys.AFRWindowScreenFactory,
-                            ScreenSubject = new AFRWindowScreenSubject { datObjID = value, WindowType = typ.Value },
+                            ScreenSubject = new AFRWindowScreenSubject { datObjID = windowID, WindowType = windowType.Value },
                         });
                     }));
                 }

@@ -66,19 +66,19 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
                         (Content as AFRRamDataPipes).DataContext = pipesViewModel;
                         break;
                     case RAMDataGridType.FlowProfiles:
-                        var ipVM = new AFRRamDataFlowProfilesViewModel(container);
-                        Content = new AFRRamDataFlowProfiles(ipVM);
-                        (Content as AFRRamDataFlowProfiles).DataContext = ipVM;
+                        var flowProfilesViewModel = new AFRRamDataFlowProfilesViewModel(container);
+                        Content = new AFRRamDataFlowProfiles(flowProfilesViewModel);
+                        (Content as AFRRamDataFlowProfiles).DataContext = flowProfilesViewModel;
                         break;
                     case RAMDataGridType.Events:
                         var eventsViewModel = new AFRRamDataEventsViewModel(container);
                         Content = new AFRRamDataGrid(eventsViewModel);
                         (Content as AFRRamDataGrid).DataContext = eventsViewModel;
                         // Only event screens opened with this subject type receive a drop handler.
-                        if (screenSubject is BelneLia.AFR.Infrastructure.AFRRAMDataEventsScreenSubject)
+                        if (screenSubject is AFRRAMDataEventsScreenSubject)
                         {
-                            var ev = (screenSubject as BelneLia.AFR.Infrastructure.AFRRAMDataEventsScreenSubject);
-                            eventsViewModel.SetDropHandler(ev.DropHandler);
+                            var eventsSubject = (AFRRAMDataEventsScreenSubject)screenSubject;
+                            eventsViewModel.SetDropHandler(eventsSubject.DropHandler);
                         }
                         break;
                     case RAMDataGridType.Spares:
@@ -173,15 +173,15 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         /// </summary>
         public override bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
         {
-            var sscreenSubject = screenSubject as AFRRAMDataScreenSubject;
-            if (sscreenSubject == null)
+            var otherScreenSubject = screenSubject as AFRRAMDataScreenSubject;
+            if (otherScreenSubject == null)
             {
                 return false;
             }
 
             // Assumes this screen's own subject is a reliability data subject; otherwise the cast
             // throws.
-            return ((AFRRAMDataScreenSubject)ScreenSubject).GridType == sscreenSubject.GridType;
+            return ((AFRRAMDataScreenSubject)ScreenSubject).GridType == otherScreenSubject.GridType;
         }
 
         #endregion

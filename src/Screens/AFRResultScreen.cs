@@ -51,7 +51,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             IAFRDocument doc = container.Resolve<IAFRDocument>();
             // While a simulation runs or results are being written, no result view is built and
             // the overlay is shown instead of partial data.
-            if ((doc.IsSimulationRunning == false && doc.IsWritingResults == false))
+            if (doc.IsSimulationRunning == false && doc.IsWritingResults == false)
             {
                 // Pending edits are saved before a result view opens; each helper is only saved
                 // when it holds a case.
@@ -168,10 +168,10 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             {
                 // The disposal check is made on the content control itself, not on its
                 // DataContext, so a disposable view model set as DataContext is not disposed here.
-                IDisposable dataContext = el as IDisposable;
-                if (dataContext != null)
+                IDisposable disposableContent = el as IDisposable;
+                if (disposableContent != null)
                 {
-                    dataContext.Dispose();
+                    disposableContent.Dispose();
                 }
             }
         }

@@ -77,11 +77,11 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
 
             // Assumes UnitID has a value and names a known unit; a null ID or missing unit throws
             // here.
-            datUnit Unit = DatabaseHelper.GetUnitByID(unitScreenSubject.UnitID.Value);
-            this.Header = Unit.UnitName + " - " + BelneLia.AFR.Resources.Localization.Navigation.tab_UnitDiagram;
+            datUnit unit = DatabaseHelper.GetUnitByID(unitScreenSubject.UnitID.Value);
+            this.Header = unit.UnitName + " - " + BelneLia.AFR.Resources.Localization.Navigation.tab_UnitDiagram;
             // First throws if no diagram was built for this unit, so diagrams must exist before
             // the screen opens.
-            UnitDiagramInfo ud = AddFlowHelper.UnitDiagram.First(u => u.UnitId == Unit.UnitID);
+            UnitDiagramInfo ud = AddFlowHelper.UnitDiagram.First(u => u.UnitId == unit.UnitID);
             
 
             // The diagram object is shared and reused, so its flow control is cleared before the
@@ -93,7 +93,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             // The helper works on a single static flow control, so the diagram opened most
             // recently is the one it edits.
             UnitElementsHelper.AddFlow = ud.AF;
-            UnitElementsHelper.LoadComponentDiagram(Unit.UnitName);
+            UnitElementsHelper.LoadComponentDiagram(unit.UnitName);
             
             // Detail windows are asked for before the base initialisation; the requests are queued
             // on the dispatcher, so they run after this method returns.
@@ -133,15 +133,15 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         {
             // Zoom-to-fit runs only on the first Loaded, not each time the tab is shown again.
             this.Loaded -= AFRUnitScreen_Loaded;
-            AFRUnitDiagram afRUnitDiagram = this.Content as AFRUnitDiagram;
+            AFRUnitDiagram afrUnitDiagram = this.Content as AFRUnitDiagram;
             
-            if (afRUnitDiagram != null  && afRUnitDiagram.MainUnitDiagam !=null)
+            if (afrUnitDiagram != null  && afrUnitDiagram.MainUnitDiagam !=null)
             {
                 //Avoid to call zoom to fit 2 times
-                this.ProcessedZoomToFitOnLoaded = AddFlowHelper.ZoomToFit(afRUnitDiagram.MainUnitDiagam, 1d);
+                this.ProcessedZoomToFitOnLoaded = AddFlowHelper.ZoomToFit(afrUnitDiagram.MainUnitDiagam, 1d);
                 // The screen's Zoom is copied from the diagram so that OnZoomChanged writes back
                 // the same value.
-                this.Zoom = afRUnitDiagram.MainUnitDiagam.Zoom;
+                this.Zoom = afrUnitDiagram.MainUnitDiagam.Zoom;
             }
         }
 

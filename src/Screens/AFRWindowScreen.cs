@@ -24,7 +24,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
 		/// <summary>
 		/// Window screen factory key
 		/// </summary>
-		public new static string FactoryKey
+		public static string FactoryKey
         {
             get { return AFRScreenFactoryKeys.AFRWindowScreenFactory; }
         }
@@ -299,24 +299,24 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             // and do not repeat if the window is loaded again.
             Loaded -= AFRWindowScreen_Loaded;
 
-            var screenState = this.ScreenSubject as AFRWindowScreenSubject;
+            var windowSubject = this.ScreenSubject as AFRWindowScreenSubject;
 
-            FrameworkElement MyContent = this.Content as FrameworkElement;
-            if (MyContent != null)
+            FrameworkElement content = this.Content as FrameworkElement;
+            if (content != null)
             {
-                var win = ToolWindow.GetToolWindow(MyContent);
+                var win = ToolWindow.GetToolWindow(content);
                 if (win != null)
                 {
                     // The window is sized to the content's minimum plus a 50 margin. For example,
                     // content with a MinWidth of 400 gives a window 450 wide, and that is also the
                     // smallest it can be made.
-                    win.MinWidth = MyContent.MinWidth + 50;
-                    win.MinHeight = MyContent.MinHeight + 50;
-                    win.Width = MyContent.MinWidth + 50;
-                    win.Height = MyContent.MinHeight + 50;
-                    if (screenState != null)
+                    win.MinWidth = content.MinWidth + 50;
+                    win.MinHeight = content.MinHeight + 50;
+                    win.Width = content.MinWidth + 50;
+                    win.Height = content.MinHeight + 50;
+                    if (windowSubject != null)
                     {
-                        win.ResizeMode = screenState.ResizeMode;
+                        win.ResizeMode = windowSubject.ResizeMode;
                     }
                     // With no resizing allowed, the maximize and minimize buttons are hidden so
                     // the window cannot change size that way.
@@ -329,11 +329,11 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
                 }
             }
 
-            if (screenState == null)
+            if (windowSubject == null)
                 return;
 
             // With no object ID and no unit ID there is nothing to select in the tree.
-            if (screenState.datObjID == null && screenState.datUnitID == null)
+            if (windowSubject.datObjID == null && windowSubject.datUnitID == null)
                 return;
             // focus the matching node in the tree
             var refreshEvent =
@@ -344,9 +344,9 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             refreshEvent.Publish(new RefreshTreeEventArgs
             {
                 Action = RefreshTreeAction.FocusNode,
-                ID = (int?)screenState.datObjID,
-                UnitID = (int?) screenState.datUnitID,
-                Type = screenState.WindowType
+                ID = (int?)windowSubject.datObjID,
+                UnitID = (int?) windowSubject.datUnitID,
+                Type = windowSubject.WindowType
             });
         }
 
