@@ -45,7 +45,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             Header = BelneLia.AFR.Resources.Localization.Navigation.tab_FlowDiagram;
             Content = new AFRFlowDiagram();
             AddFlowHelper.FlowDiagram = (AFRFlowDiagram)Content;
-            FlowDiagramHelper.AddFlow = ((AFRFlowDiagram)Content).MainFlowDiagam;
+            FlowDiagramHelper.AddFlow = ((AFRFlowDiagram)Content).MainFlowDiagram;
             CurrentWidth = FlowDiagramHelper.AddFlow.ActualWidth;
             CurrentHeight = FlowDiagramHelper.AddFlow.ActualHeight;
 
@@ -69,7 +69,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             // drawing in step.
             if(doc != null)
             {
-                ((AFRFlowDiagram)(Content)).MainFlowDiagam.SetBinding(Lassalle.WPF.Flow.AddFlow.GridDrawProperty, new Binding { Path = new PropertyPath("ShowGridLines"), Mode = BindingMode.TwoWay, Source = doc });
+                ((AFRFlowDiagram)(Content)).MainFlowDiagram.SetBinding(Lassalle.WPF.Flow.AddFlow.GridDrawProperty, new Binding { Path = new PropertyPath("ShowGridLines"), Mode = BindingMode.TwoWay, Source = doc });
             }
             AddFlowHelper.InitializeAddFlowVMs(AddFlowHelper.AddFlowVMType.Flowsheet);
 
@@ -87,10 +87,10 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             // screen's zoom is then synced to the result.
             Loaded -= AFRFlowScreen_Loaded;
             var flowDiagram = Content as AFRFlowDiagram;
-            if (flowDiagram != null && flowDiagram.MainFlowDiagam != null)
+            if (flowDiagram != null && flowDiagram.MainFlowDiagram != null)
             {
-                ProcessedZoomToFitOnLoaded = AddFlowHelper.ZoomToFit(flowDiagram.MainFlowDiagam, 1.0);
-                Zoom = flowDiagram.MainFlowDiagam.Zoom;
+                ProcessedZoomToFitOnLoaded = AddFlowHelper.ZoomToFit(flowDiagram.MainFlowDiagram, 1.0);
+                Zoom = flowDiagram.MainFlowDiagram.Zoom;
             }
         }
 
@@ -143,20 +143,20 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         protected override void OnZoomChanged(double oldValue, double newValue)
         {
             var flowDiagram = Content as AFRFlowDiagram;
-            if (flowDiagram != null && flowDiagram.MainFlowDiagam != null)
+            if (flowDiagram != null && flowDiagram.MainFlowDiagram != null)
             {
-                flowDiagram.MainFlowDiagam.Zoom = newValue;
+                flowDiagram.MainFlowDiagram.Zoom = newValue;
             }
         }
 
         private void ExecuteZoomToFitCommand(object arg)
         {
             var flowDiagram = Content as AFRFlowDiagram;
-            if (flowDiagram != null && flowDiagram.MainFlowDiagam != null)
+            if (flowDiagram != null && flowDiagram.MainFlowDiagram != null)
             {
                 // The argument may be null or a double; any other type throws on the cast.
-                AddFlowHelper.ZoomToFit(flowDiagram.MainFlowDiagam, (double?)arg);
-                Zoom = flowDiagram.MainFlowDiagam.Zoom;
+                AddFlowHelper.ZoomToFit(flowDiagram.MainFlowDiagram, (double?)arg);
+                Zoom = flowDiagram.MainFlowDiagram.Zoom;
             }
         }
 

@@ -111,7 +111,7 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             IAFRDocument doc = container.Resolve<IAFRDocument>();
             if (doc != null)
             {
-                ((AFRUnitDiagram)this.Content).MainUnitDiagam.SetBinding(Lassalle.WPF.Flow.AddFlow.GridDrawProperty, new Binding()
+                ((AFRUnitDiagram)this.Content).MainUnitDiagram.SetBinding(Lassalle.WPF.Flow.AddFlow.GridDrawProperty, new Binding()
                 {
                     Path = new PropertyPath("ShowGridLines"),
                     Mode = BindingMode.TwoWay,
@@ -135,13 +135,13 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
             this.Loaded -= AFRUnitScreen_Loaded;
             AFRUnitDiagram afrUnitDiagram = this.Content as AFRUnitDiagram;
             
-            if (afrUnitDiagram != null  && afrUnitDiagram.MainUnitDiagam !=null)
+            if (afrUnitDiagram != null  && afrUnitDiagram.MainUnitDiagram !=null)
             {
                 //Avoid to call zoom to fit 2 times
-                this.ProcessedZoomToFitOnLoaded = AddFlowHelper.ZoomToFit(afrUnitDiagram.MainUnitDiagam, 1d);
+                this.ProcessedZoomToFitOnLoaded = AddFlowHelper.ZoomToFit(afrUnitDiagram.MainUnitDiagram, 1d);
                 // The screen's Zoom is copied from the diagram so that OnZoomChanged writes back
                 // the same value.
-                this.Zoom = afrUnitDiagram.MainUnitDiagam.Zoom;
+                this.Zoom = afrUnitDiagram.MainUnitDiagram.Zoom;
             }
         }
 
@@ -206,9 +206,9 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         protected override void OnZoomChanged(double oldValue, double newValue)
         {
             AFRUnitDiagram afrUnitDiagram = this.Content as AFRUnitDiagram;
-            if (afrUnitDiagram != null && afrUnitDiagram.MainUnitDiagam != null)
+            if (afrUnitDiagram != null && afrUnitDiagram.MainUnitDiagram != null)
             {
-                afrUnitDiagram.MainUnitDiagam.Zoom = newValue;
+                afrUnitDiagram.MainUnitDiagram.Zoom = newValue;
             }
         }
 
@@ -219,12 +219,12 @@ namespace BelneLia.AFR.Modules.Navigation.Screens
         private void ExecuteZoomToFitCommand(object arg)
         {
             AFRUnitDiagram afrUnitDiagram = this.Content as AFRUnitDiagram;
-            if (afrUnitDiagram != null && afrUnitDiagram.MainUnitDiagam != null)
+            if (afrUnitDiagram != null && afrUnitDiagram.MainUnitDiagram != null)
             {
                 // The argument is cast to double?, so it must be null or a boxed double; any other
                 // type throws.
-                AddFlowHelper.ZoomToFit(afrUnitDiagram.MainUnitDiagam, (double?)arg);
-                this.Zoom = afrUnitDiagram.MainUnitDiagam.Zoom;
+                AddFlowHelper.ZoomToFit(afrUnitDiagram.MainUnitDiagram, (double?)arg);
+                this.Zoom = afrUnitDiagram.MainUnitDiagram.Zoom;
             }
         }
 

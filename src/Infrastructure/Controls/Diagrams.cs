@@ -11,11 +11,11 @@ namespace BelneLia.AFR.Infrastructure.Controls
         public AFRFlowDiagram()
         {
             HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
-            MainFlowDiagam = new AddFlow();
-            Content = MainFlowDiagam;
+            MainFlowDiagram = new AddFlow();
+            Content = MainFlowDiagram;
         }
 
-        public AddFlow MainFlowDiagam { get; private set; }
+        public AddFlow MainFlowDiagram { get; private set; }
     }
 
     /// <summary>
@@ -26,10 +26,10 @@ namespace BelneLia.AFR.Infrastructure.Controls
         public AFRUnitDiagram()
         {
             HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
-            MainUnitDiagam = new AddFlow();
-            Content = MainUnitDiagam;
+            MainUnitDiagram = new AddFlow();
+            Content = MainUnitDiagram;
         }
 
-        public AddFlow MainUnitDiagam { get; private set; }
+        public AddFlow MainUnitDiagram { get; private set; }
     }
 }

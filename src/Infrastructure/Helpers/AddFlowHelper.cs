@@ -61,7 +61,7 @@ namespace BelneLia.AFR.Infrastructure.Helpers
                 UnitDiagram = DatabaseHelper.CurrentCaseObject.datUnits.Select(unit =>
                 {
                     var diagram = new AFRUnitDiagram();
-                    return new UnitDiagramInfo { UnitId = unit.UnitID, UnitDiagramObject = diagram, AF = diagram.MainUnitDiagam };
+                    return new UnitDiagramInfo { UnitId = unit.UnitID, UnitDiagramObject = diagram, AF = diagram.MainUnitDiagram };
                 }).ToList();
             }
             return UnitDiagram;
