@@ -373,14 +373,14 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 AFRTreeNodePresenter unitNode = new AFRTreeNodePresenter(isEndNode: false)
                 {
                     Text = unit.UnitName,EventAggregator= _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                    ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID, ShowUnitWindow = true }
+                    ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID, ShowUnitWindow = true }
                 };
                 // The group nodes carry the UnitID, so the unit screen knows which unit a group
                 // belongs to.
                 AFRTreeNodePresenter eventsNode = new AFRTreeNodePresenter(isEndNode: false)
                 {
                     Text = Resources.Localization.Navigation.lbl_Events, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                    ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID }
+                    ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID }
                 };
                 // Only component tags whose text starts with "C" become event nodes. Tags are
                 // sorted by ComponentID, so the lowest ID is seen first.
@@ -399,7 +399,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                         eventsNode.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
                         {
                             Text = component.Tag,EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                            ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID, EventID = (long)component.ComponentID }                            
+                            ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID, EventID = component.ComponentID }                            
                         });
                     }
                 }
@@ -407,14 +407,14 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 AFRTreeNodePresenter rateMultipliersNode = new AFRTreeNodePresenter(isEndNode: false)
                 {
                     Text = Resources.Localization.Navigation.lbl_RateMultipliers, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                    ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID }
+                    ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID }
                 };
                 var rates = unit.datRRs.Where(x => x.UnitID == unit.UnitID).OrderBy(x => x.RRID);
                 foreach (var value in rates)
                 {
                     // The rate is looked up again through its unit. The name shown comes from this
                     // lookup, while the node's RateMultiplierID comes from the listed row.
-                    datRR rate = DatabaseHelper.GetRRFromRRID(unit, (long)value.RRID);
+                    datRR rate = DatabaseHelper.GetRRFromRRID(unit, value.RRID);
                     if (rate != null)
                     {
                         // Rate multipliers with the same RRName appear once. Only the lowest RRID
@@ -423,7 +423,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                         rateMultipliersNode.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
                         {
                             Text = rate.RRName, EventAggregator = _eventAggregator,ScreenFactoryKey = AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                            ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID, RateMultiplierID = (long)value.RRID }
+                            ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID, RateMultiplierID = value.RRID }
                         });
                     }
                 }
@@ -431,14 +431,14 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 AFRTreeNodePresenter linksNode = new AFRTreeNodePresenter(isEndNode: false)
                 {
                     Text = Resources.Localization.Navigation.lbl_Links, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                    ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID }
+                    ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID }
                 };
                 var links = unit.datLinksInUnits.Where(x => x.UnitID == unit.UnitID).OrderBy(x => x.LinkID);
                 foreach (var value in links)
                 {
                     // A link that the helper does not return for this unit is left out of the
                     // tree.
-                    var link = DatabaseHelper.GetLinkByLinkID((long)unit.UnitID, (long)value.LinkID);
+                    var link = DatabaseHelper.GetLinkByLinkID(unit.UnitID, value.LinkID);
                     if (link != null)
                     {
                         // Links are de-duplicated by LinkName, keeping the lowest LinkID.
@@ -446,7 +446,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                         linksNode.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
                         {
                             Text = link.LinkName, EventAggregator = _eventAggregator,ScreenFactoryKey = AFRScreenFactoryKeys.AFRUnitScreenFactory,
-                            ScreenSubject = new AFRUnitScreenSubject { UnitID = (long)unit.UnitID, LinkID = (long)value.LinkID }
+                            ScreenSubject = new AFRUnitScreenSubject { UnitID = unit.UnitID, LinkID = value.LinkID }
                         });
                     }
                 }
@@ -464,7 +464,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 tanksList.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
                 {
                     Text = tank.TankName, EventAggregator = _eventAggregator, ScreenFactoryKey = AFRScreenFactoryKeys.AFRFlowScreenFactory,
-                    ScreenSubject = new AFRFlowScreenSubject { TankID = (long)tank.TankID }
+                    ScreenSubject = new AFRFlowScreenSubject { TankID = tank.TankID }
                 });
             }
             AFRTreeNodePresenter pipesList = new AFRTreeNodePresenter(isEndNode: false)
@@ -476,7 +476,7 @@ namespace BelneLia.AFR.Modules.Navigation.ViewModels
                 pipesList.Children.Add(new AFRTreeNodePresenter(isEndNode: true)
                 {
                     Text = pipe.Pipename, EventAggregator = _eventAggregator, ScreenFactoryKey = BelneLia.AFR.Infrastructure.AFRScreenFactoryKeys.AFRFlowScreenFactory,
-                    ScreenSubject = new AFRFlowScreenSubject { PipeID = (long)pipe.PipeID }
+                    ScreenSubject = new AFRFlowScreenSubject { PipeID = pipe.PipeID }
                 });
             }
             // Result group headers have no EventAggregator or screen key. Only their leaves open a
